@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ellezaWins : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
